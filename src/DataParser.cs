@@ -275,9 +275,19 @@ namespace DataRecoveryParser
             return buffer.Derialize<NASCommon>();
         }
 
+        /// <summary>
+        /// Puts the files into the store as ParseBuffer does and returns the status; null when the
+        /// bytes don't decode.
+        /// </summary>
         public static NASCommon ParseNASFiles(this byte[] buffer)
         {
-            return null;
+            var wr = buffer.Derialize<NASDiskDataWrapper>();
+            if (wr == null)
+            {
+                return null;
+            }
+            DataParseHelper.AddFiles(wr.File_list);
+            return wr.Common;
         }
     }
 }

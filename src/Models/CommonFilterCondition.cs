@@ -207,7 +207,7 @@ namespace DataRecoveryParser.Models
             if (Items == null)
             {
                 List<T> items = new List<T>();
-                for (FileStatusType type = FileStatusType.AllStatus; type <= FileStatusType.File; type++)
+                for (FileStatusType type = FileStatusType.AllStatus; type <= FileStatusType.ExistFile; type++)
                 {
                     T item = new T();
                     (item as FileStatusFilter).Name = type;
@@ -247,7 +247,7 @@ namespace DataRecoveryParser.Models
             if (Items == null)
             {
                 List<T> items = new List<T>();
-                for (FileSizeType type = FileSizeType.AllSize; type <= FileSizeType.AboveOneGB; type++)
+                for (FileSizeType type = FileSizeType.AllSize; type <= FileSizeType.Size500MMore; type++)
                 {
                     T item = new T();
                     (item as FileSizeFilter).Name = type;
@@ -287,7 +287,7 @@ namespace DataRecoveryParser.Models
             if (Items == null)
             {
                 List<T> items = new List<T>();
-                for (DateTimeType type = DateTimeType.AllDate; type <= DateTimeType.Custom; type++)
+                for (DateTimeType type = DateTimeType.AllDate; type <= DateTimeType.Customized; type++)
                 {
                     T item = new T();
                     (item as DateTimeFilter).Name = type;
@@ -508,7 +508,7 @@ namespace DataRecoveryParser.Models
             if (Items == null)
             {
                 List<T> items = new List<T>();
-                for (FolderType type = FolderType.AllType; type <= FolderType.Alient; type++)
+                for (FolderType type = FolderType.AllType; type <= FolderType.JNoExtension; type++)
                 {
                     T item = new T();
                     (item as FileTypeFilter).Name = type;
@@ -615,7 +615,7 @@ namespace DataRecoveryParser.Models
             if (Items == null)
             {
                 List<T> items = new List<T>();
-                for (FileTagsType type = FileTagsType.AllTag; type <= FileTagsType.NodeName; type++)
+                for (FileTagsType type = FileTagsType.AllTag; type <= FileTagsType.NoneTag; type++)
                 {
                     T item = new T();
                     (item as FileTagsFilter).Name = type;

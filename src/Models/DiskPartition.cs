@@ -342,7 +342,7 @@ namespace DataRecoveryParser.Models
         {
             get
             {
-                return (IsLostPartition && SystemType == FileSystemType.FILESYSTEM_RAW) ||
+                return (IsLostPartition && SystemType == FileSystemType.FILESYSTEM_UNKNOWN) ||
                     (SystemType != FileSystemType.FILESYSTEM_FAT16 && SystemType != FileSystemType.FILESYSTEM_FAT32 &&
                     SystemType != FileSystemType.FILESYSTEM_NTFS && SystemType != FileSystemType.FILESYSTEM_EXFAT &&
                     SystemType != FileSystemType.FILESYSTEM_EXT4 && SystemType != FileSystemType.FILESYSTEM_HFS);

@@ -15,7 +15,7 @@ namespace DataRecoveryParser.Helper.Filter
             try
             {
                 var list = new List<FileStatusFilter>();
-                for (var type = FileStatusType.AllStatus; type <= FileStatusType.existingFiles; type++)
+                for (var type = FileStatusType.AllStatus; type <= FileStatusType.ExistFile; type++)
                 {
                     var filter = new FileStatusFilter() { Name = type };
                     list.Add(filter);
@@ -254,23 +254,23 @@ namespace DataRecoveryParser.Helper.Filter
         private static readonly Dictionary<FolderType, FilterFileType> _dictFileFormatType = new Dictionary<FolderType, FilterFileType>
         {
             {FolderType.AllType, FilterFileType.All},
-            {FolderType.Photo, FilterFileType.Photo},
+            {FolderType.BPhoto, FilterFileType.Photo},
             {FolderType.Document, FilterFileType.Document},
             {FolderType.DocumentEx, FilterFileType.DocumentEx },
-            {FolderType.Movie, FilterFileType.Video},
-            {FolderType.Audio, FilterFileType.Audio},
-            {FolderType.Archive, FilterFileType.Archive},
-            {FolderType.Email, FilterFileType.Email},
-            {FolderType.WebFile, FilterFileType.WebFile},
-            {FolderType.Others, FilterFileType.Others},
+            {FolderType.CVideo, FilterFileType.Video},
+            {FolderType.EAudio, FilterFileType.Audio},
+            {FolderType.FArchive, FilterFileType.Archive},
+            {FolderType.GMail, FilterFileType.Email},
+            {FolderType.HWebFile, FilterFileType.WebFile},
+            {FolderType.IOther, FilterFileType.Others},
             {FolderType.JNoExtension, FilterFileType.NoExt},
         };
 
         private static readonly Dictionary<FileStatusType, FilterFileStatusType> _dictFileStatusType = new Dictionary<FileStatusType, FilterFileStatusType>
         {
             {FileStatusType.AllStatus, FilterFileStatusType.All},
-            {FileStatusType.existingFiles, FilterFileStatusType.ExistingFiles},
-            {FileStatusType.deletedFiles, FilterFileStatusType.End}
+            {FileStatusType.ExistFile, FilterFileStatusType.ExistingFiles},
+            {FileStatusType.LostFile, FilterFileStatusType.End}
         };
 
         private static readonly Dictionary<FileSizeType, FilterFileSizeType> _dictFileSizeType = new Dictionary<FileSizeType, FilterFileSizeType>
