@@ -80,11 +80,10 @@ namespace DataRecoveryParser
                     continue;
                 }
                 // Unknown or lost volumes survive only if they start below 128 MiB and exceed 128
-                // MiB, or start above 128 MiB and exceed 100 MiB. An offset of exactly 128 MiB is
-                // always dropped.
+                // MiB, or start at or above 128 MiB and exceed 100 MiB.
                 if ((dev.SystemType == FileSystemType.FILESYSTEM_UNKNOWN || dev.IsLostPartition)
                     && !(dev.DiskOffset < Math.Pow(1024, 2) * 128 && dev.TotalSize > Math.Pow(1024, 2) * 128)
-                    && !(dev.DiskOffset > Math.Pow(1024, 2) * 128 && dev.TotalSize > Math.Pow(1024, 2) * 100))
+                    && !(dev.DiskOffset >= Math.Pow(1024, 2) * 128 && dev.TotalSize > Math.Pow(1024, 2) * 100))
                 {
                     continue;
                 }

@@ -75,15 +75,20 @@ namespace DataRecoveryParser.Tests
             recoveryHfs.DeviceId = null;
             var recoveryNtfs = Volume(0, 5, "R:", FileSystemType.FILESYSTEM_NTFS, 900 * MB);
             recoveryNtfs.EnumVoumeType = (int)VolumeType.SP_WRE;
+            var lostAt128Kept = Volume(0, 9, null, FileSystemType.FILESYSTEM_UNKNOWN, 110 * MB, lost: true);
+            lostAt128Kept.DiskOffset = 128 * MB;
+            var lostAt128Dropped = Volume(0, 10, null, FileSystemType.FILESYSTEM_UNKNOWN, 90 * MB, lost: true);
+            lostAt128Dropped.DiskOffset = 128 * MB;
 
             var result = DeviceList(2,
                 noDevice, msr, internalEsp, externalEsp, recoveryHfs, recoveryNtfs,
                 Volume(0, 7, "U:", FileSystemType.FILESYSTEM_UNKNOWN, 10 * MB),
-                Volume(0, 8, null, FileSystemType.FILESYSTEM_UNKNOWN, 128 * MB, lost: true))
+                Volume(0, 8, null, FileSystemType.FILESYSTEM_UNKNOWN, 128 * MB, lost: true),
+                lostAt128Kept, lostAt128Dropped)
                 .ParseDeviceInfo(out var trim);
 
             Assert.False(trim);
-            Assert.Equal(new[] { "T:", "UnmountedPartition-1:" }, result.Item2.Select(p => p.MountPoint));
+            Assert.Equal(new[] { "T:", "UnmountedPartition-1:", "LostPartition-1:" }, result.Item2.Select(p => p.MountPoint));
         }
 
         [Fact]
