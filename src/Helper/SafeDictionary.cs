@@ -125,12 +125,15 @@ namespace DataRecoveryParser.Helper
 
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
         {
-            return _innerDic.GetEnumerator();
+            lock (_syncRoot)
+            {
+                return _innerDic.ToList().GetEnumerator();
+            }
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return _innerDic.GetEnumerator();
+            return GetEnumerator();
         }
 
         public void Clear()

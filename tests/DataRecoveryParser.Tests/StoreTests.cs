@@ -138,6 +138,24 @@ namespace DataRecoveryParser.Tests
                 FilterConverter.ResetSearchFileIds();
             }
             Assert.Equal(DataParseHelper.ScanTotalFileCount, FilterConverter.GetDateTimeFilter()[0].Count);
+
+            // two drop-downs loading the search hits at once both count all of them
+            Proto.FileList(Enumerable.Range(0, 2000).Select(i => Proto.File("/job7/many/" + i + ".txt", 1)).ToArray()).ParseBufferSync();
+            var hits = Parsed("/job7/many/").Select(f => f.Id).ToList();
+            try
+            {
+                for (var round = 0; round < 20; round++)
+                {
+                    FilterConverter.UpdateSearchFileIds(hits);
+                    var sizeCount = Task.Factory.StartNew(() => FilterConverter.GetFileSizeFilter()[1].Count, TaskCreationOptions.LongRunning);
+                    var statusCount = Task.Factory.StartNew(() => FilterConverter.GetFileStatusFilter()[2].Count, TaskCreationOptions.LongRunning);
+                    Assert.Equal(new[] { 2000, 2000 }, new[] { sizeCount.Result, statusCount.Result });
+                }
+            }
+            finally
+            {
+                FilterConverter.ResetSearchFileIds();
+            }
         }
 
         [Fact]
@@ -251,6 +269,11 @@ namespace DataRecoveryParser.Tests
             Assert.Equal(3, removed);
             Assert.False(dictionary.TryGetValue("b", out _));
             Assert.Single(dictionary);
+            foreach (var pair in dictionary)
+            {
+                dictionary[pair.Key + "2"] = pair.Value;
+            }
+            Assert.Equal(1, dictionary["a2"]);
             dictionary.Clear();
             Assert.False(dictionary.ContainsKey("a"));
         }

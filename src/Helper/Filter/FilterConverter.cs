@@ -131,14 +131,14 @@ namespace DataRecoveryParser.Helper.Filter
         {
             if (_searchFilterKeyDic != null)
                 return _searchFilterKeyDic;
-            _searchFilterKeyDic = new SafeDictionary<int, System.Collections.Concurrent.ConcurrentBag<int>>();
+            var searchFilterKeyDic = new SafeDictionary<int, System.Collections.Concurrent.ConcurrentBag<int>>();
             var fileDic = _searchFileIds.Select(p => DataParseHelper.FileDic[p]);
             var filterDic = fileDic.GroupBy(p => p.FilterKey);
             foreach (var item in filterDic)
             {
                 var ids = item.Select(o => o.Id);
                 System.Collections.Concurrent.ConcurrentBag<int> data;
-                if (_searchFilterKeyDic.TryGetValue(item.Key, out data))
+                if (searchFilterKeyDic.TryGetValue(item.Key, out data))
                 {
                     foreach (var id in ids)
                     {
@@ -147,10 +147,12 @@ namespace DataRecoveryParser.Helper.Filter
                 }
                 else
                 {
-                    _searchFilterKeyDic.TryAdd(item.Key, new System.Collections.Concurrent.ConcurrentBag<int>(ids));
+                    searchFilterKeyDic.TryAdd(item.Key, new System.Collections.Concurrent.ConcurrentBag<int>(ids));
                 }
             }
-            return _searchFilterKeyDic;
+            // published only when whole, so a count running at the same time never reads it half filled
+            _searchFilterKeyDic = searchFilterKeyDic;
+            return searchFilterKeyDic;
         }
 
         private static List<int> _searchFileIds { get; set; } = null;
