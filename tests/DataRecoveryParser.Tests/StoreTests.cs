@@ -108,7 +108,7 @@ namespace DataRecoveryParser.Tests
         }
 
         [Fact]
-        public void FilterCounts_CountTheStoreOrTheSearchHits()
+        public async Task FilterCounts_CountTheStoreOrTheSearchHits()
         {
             var types = FilterConverter.GetFileTypeFilter();
             var sizes = FilterConverter.GetFileSizeFilter();
@@ -149,7 +149,7 @@ namespace DataRecoveryParser.Tests
                     FilterConverter.UpdateSearchFileIds(hits);
                     var sizeCount = Task.Factory.StartNew(() => FilterConverter.GetFileSizeFilter()[1].Count, TaskCreationOptions.LongRunning);
                     var statusCount = Task.Factory.StartNew(() => FilterConverter.GetFileStatusFilter()[2].Count, TaskCreationOptions.LongRunning);
-                    Assert.Equal(new[] { 2000, 2000 }, new[] { sizeCount.Result, statusCount.Result });
+                    Assert.Equal(new[] { 2000, 2000 }, await Task.WhenAll(sizeCount, statusCount));
                 }
             }
             finally
