@@ -33,7 +33,7 @@ namespace DataRecoveryParser
             // Only the value 1 turns TRIM on; any other value leaves it off.
             enableTRIM = wr.SystemTrimStatus == 1;
             // Collects the volumes that are kept; it replaces wr.Volumes once filtering ends.
-            var removeDevs = new List<DiskPartition>();
+            var keptVolumes = new List<DiskPartition>();
             foreach(var dev in wr.Volumes)
             {
                 // These SP_WRE volumes are kept at once and skip every later filter, including the
@@ -45,7 +45,7 @@ namespace DataRecoveryParser
                     || dev.SystemType == FileSystemType.FILESYSTEM_EXT3
                     || dev.SystemType == FileSystemType.FILESYSTEM_EXT4))
                 {
-                    removeDevs.Add(dev);
+                    keptVolumes.Add(dev);
                     continue;
                 }
                 if (string.IsNullOrWhiteSpace(dev.DeviceId)
@@ -92,9 +92,9 @@ namespace DataRecoveryParser
                 {
                     continue;
                 }
-                removeDevs.Add(dev);
+                keptVolumes.Add(dev);
             }
-            wr.Volumes = removeDevs;
+            wr.Volumes = keptVolumes;
 
             // Internal list order is mounted volumes, then lost ones, with system partitions first
             // in each group, then by mount point. ToList runs the Select here, so internal lost
@@ -149,7 +149,7 @@ namespace DataRecoveryParser
 
             systemVolumes?.AddRange(systemUnmounts);
 
-            var extenalVolumes = wr.Volumes.Where(p => p.IsExternal && (!string.IsNullOrWhiteSpace(p.MountPoint) || p.IsLostPartition))
+            var externalVolumes = wr.Volumes.Where(p => p.IsExternal && (!string.IsNullOrWhiteSpace(p.MountPoint) || p.IsLostPartition))
                 .OrderBy(p => p.IsLostPartition)
                 .ThenByDescending(p => p.IsSystemPartition)
                 .ThenBy(p => p.MountPoint)
@@ -175,7 +175,7 @@ namespace DataRecoveryParser
 
             ).ToList();
 
-            var extenalUnmounts = wr.Volumes.Where(p => p.IsExternal && string.IsNullOrWhiteSpace(p.MountPoint) && !p.IsLostPartition)
+            var externalUnmounts = wr.Volumes.Where(p => p.IsExternal && string.IsNullOrWhiteSpace(p.MountPoint) && !p.IsLostPartition)
                 .OrderByDescending(p => p.IsSystemPartition)
                 .ThenBy(p => p.DiskIndex).ThenBy(p => p.PartitionIndex)
                 .Select(p =>
@@ -189,7 +189,7 @@ namespace DataRecoveryParser
                 return p;
             });
 
-            extenalVolumes?.AddRange(extenalUnmounts);
+            externalVolumes?.AddRange(externalUnmounts);
 
             // Children are the same objects as in the lists above, so the rewritten mount points
             // and types show in both places.
@@ -202,7 +202,7 @@ namespace DataRecoveryParser
             }
             // Disks with no kept volume are left out. The second item keeps filtering order and is
             // not sorted.
-            return Tuple.Create(wr.Disks.Where(p => p.Children != null && p.Children.Count > 0).ToList(), wr.Volumes, systemVolumes, extenalVolumes);
+            return Tuple.Create(wr.Disks.Where(p => p.Children != null && p.Children.Count > 0).ToList(), wr.Volumes, systemVolumes, externalVolumes);
         }
 
 
