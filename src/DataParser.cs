@@ -25,7 +25,7 @@ namespace DataRecoveryParser
             // numbering after the internal ones. They are bytes, so the 256th number wraps to 0.
             byte lostIndex = 1;
             byte unmountIndex = 1;
-            var wr = buffer.Derialize<DiskWrapper>();
+            var wr = buffer.Deserialize<DiskWrapper>();
             if (wr == null || wr.Disks == null || wr.Volumes == null)
             {
                 return null;
@@ -229,32 +229,32 @@ namespace DataRecoveryParser
 
         public static DiskPartition ParsePartition(this byte[] buffer)
         {
-            return buffer.Derialize<DiskPartition>();
+            return buffer.Deserialize<DiskPartition>();
         }
 
         public static ProgressInfo ParseProgress(this byte[] buffer)
         {
-            return buffer.Derialize<ProgressInfo>();
+            return buffer.Deserialize<ProgressInfo>();
         }
 
         public static ScanResult ParseScanResult(this byte[] buffer)
         {
-            return buffer.Derialize<ScanResult>();
+            return buffer.Deserialize<ScanResult>();
         }
 
         public static SmallMemoryInfo ParseSmallMemoryInfo(this byte[] buffer)
         {
-            return buffer.Derialize<SmallMemoryInfo>();
+            return buffer.Deserialize<SmallMemoryInfo>();
         }
 
         public static CloudInfo ParseCloudInfo(this byte[] buffer)
         {
-            return buffer.Derialize<CloudInfo>();
+            return buffer.Deserialize<CloudInfo>();
         }
 
         public static List<NASVoume> ParseNASVoume(this byte[] buffer)
         {
-            var wr = buffer.Derialize<NASVoumeWrapper>();
+            var wr = buffer.Deserialize<NASVoumeWrapper>();
             if (wr == null)
             {
                 return null;
@@ -271,7 +271,7 @@ namespace DataRecoveryParser
 
         public static NASCommon ParseNASCommon(this byte[] buffer)
         {
-            return buffer.Derialize<NASCommon>();
+            return buffer.Deserialize<NASCommon>();
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace DataRecoveryParser
         /// </summary>
         public static NASCommon ParseNASFiles(this byte[] buffer)
         {
-            var wr = buffer.Derialize<NASDiskDataWrapper>();
+            var wr = buffer.Deserialize<NASDiskDataWrapper>();
             if (wr == null)
             {
                 return null;

@@ -38,7 +38,7 @@ namespace DataRecoveryParser.Helper
 
         public static void ParseBuffer(byte[] buffer)
         {
-            AddFiles(buffer.Derialize<DiskDataWrapper>()?.File_list);
+            AddFiles(buffer.Deserialize<DiskDataWrapper>()?.File_list);
         }
 
         /// <summary>

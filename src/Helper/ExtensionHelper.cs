@@ -8,7 +8,7 @@ namespace DataRecoveryParser.Helper
         /// <summary>
         /// Decodes a protobuf message; null when the bytes are null or don't decode.
         /// </summary>
-        public static T Derialize<T>(this byte[] buffer) where T : class
+        public static T Deserialize<T>(this byte[] buffer) where T : class
         {
             if (buffer == null)
             {
