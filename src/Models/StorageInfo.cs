@@ -23,16 +23,16 @@ namespace DataRecoveryParser.Models
         /// <returns></returns>
         public static byte[] Compress(StorageInfo storage)
         {
-            var Offset = GetCompressData(storage.Offset);
-            var Start = GetCompressData(storage.Start);
-            var Size = GetCompressData(storage.Size);
+            var offset = GetCompressData(storage.Offset);
+            var start = GetCompressData(storage.Start);
+            var size = GetCompressData(storage.Size);
 
-            byte[] data = new byte[1 + Offset.Item2 + Start.Item2 + Size.Item2];
+            byte[] data = new byte[1 + offset.Item2 + start.Item2 + size.Item2];
 
-            data[0] = (byte)(Offset.Item1 * 0x01 + Start.Item1 * 0x04 + Size.Item1 * 0x10);
-            Offset.Item3.CopyTo(data, 1);
-            Start.Item3.CopyTo(data, 1 + Offset.Item2);
-            Size.Item3.CopyTo(data, 1 + Offset.Item2 + Start.Item2);
+            data[0] = (byte)(offset.Item1 * 0x01 + start.Item1 * 0x04 + size.Item1 * 0x10);
+            offset.Item3.CopyTo(data, 1);
+            start.Item3.CopyTo(data, 1 + offset.Item2);
+            size.Item3.CopyTo(data, 1 + offset.Item2 + start.Item2);
 
             return data;
         }
@@ -189,7 +189,7 @@ namespace DataRecoveryParser.Models
             }
             else if (size == 1)
             { //1字节
-                value = (byte)data[offset];
+                value = data[offset];
             }
             else
             {
