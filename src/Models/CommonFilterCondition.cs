@@ -169,9 +169,9 @@ namespace DataRecoveryParser.Models
             HasCheckedItems = Items.Any(p => p.IsSelected);
         }
 
-        private void UpdateItems(bool result)
+        private void UpdateItems(bool isOpen)
         {
-            if (!result) return;
+            if (!isOpen) return;
 
             if (Items != null && Items.Count > 0 && Items[0].Count == DataParseHelper.ScanTotalFileCount) return;
 
@@ -335,9 +335,9 @@ namespace DataRecoveryParser.Models
 
         }
 
-        private void UpdateChecked(bool result)
+        private void UpdateChecked(bool isOpen)
         {
-            if (result) return;
+            if (isOpen) return;
             if (IsConfirmFilter)
             {
                 RecordChecked();
