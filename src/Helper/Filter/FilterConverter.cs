@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using DataRecoveryParser.Models;
 using DataRecoveryParser.Models.Filter;
@@ -125,19 +126,19 @@ namespace DataRecoveryParser.Helper.Filter
             return list;
         }
 
-        private static SafeDictionary<int, System.Collections.Concurrent.ConcurrentBag<int>> _searchFilterKeyDic { get; set; } = null;
+        private static SafeDictionary<int, ConcurrentBag<int>> _searchFilterKeyDic { get; set; } = null;
 
-        public static SafeDictionary<int, System.Collections.Concurrent.ConcurrentBag<int>> GetSearchFilterKeyFileDic()
+        public static SafeDictionary<int, ConcurrentBag<int>> GetSearchFilterKeyFileDic()
         {
             if (_searchFilterKeyDic != null)
                 return _searchFilterKeyDic;
-            var searchFilterKeyDic = new SafeDictionary<int, System.Collections.Concurrent.ConcurrentBag<int>>();
-            var fileDic = _searchFileIds.Select(p => DataParseHelper.FileDic[p]);
-            var filterDic = fileDic.GroupBy(p => p.FilterKey);
-            foreach (var item in filterDic)
+            var searchFilterKeyDic = new SafeDictionary<int, ConcurrentBag<int>>();
+            var files = _searchFileIds.Select(p => DataParseHelper.FileDic[p]);
+            var filterKeyGroups = files.GroupBy(p => p.FilterKey);
+            foreach (var item in filterKeyGroups)
             {
                 var ids = item.Select(o => o.Id);
-                System.Collections.Concurrent.ConcurrentBag<int> data;
+                ConcurrentBag<int> data;
                 if (searchFilterKeyDic.TryGetValue(item.Key, out data))
                 {
                     foreach (var id in ids)
@@ -147,7 +148,7 @@ namespace DataRecoveryParser.Helper.Filter
                 }
                 else
                 {
-                    searchFilterKeyDic.TryAdd(item.Key, new System.Collections.Concurrent.ConcurrentBag<int>(ids));
+                    searchFilterKeyDic.TryAdd(item.Key, new ConcurrentBag<int>(ids));
                 }
             }
             // published only when whole, so a count running at the same time never reads it half filled
