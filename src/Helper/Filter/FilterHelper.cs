@@ -31,7 +31,7 @@ namespace DataRecoveryParser.Helper.Filter
                     }
                 }
             }
-            catch (Exception x)
+            catch (Exception)
             {
             }
 
@@ -96,7 +96,7 @@ namespace DataRecoveryParser.Helper.Filter
                     }
                 }
             }
-            catch (Exception x)
+            catch (Exception)
             {
             }
 
