@@ -38,9 +38,9 @@ namespace DataRecoveryParser.Tests
         [Fact]
         public void DiskFolder_ReadsItsPathAndKeepsItsChildren()
         {
-            var file = new DiskFile { FullPath = @"C:\job11\b.jpg" };
-            var folder = new DiskFolder { Id = file.ParentId, FileName = "job11", Level = 2 };
-            Assert.Equal(@"C:\job11", folder.FullPath);
+            var file = new DiskFile { FullPath = @"C:\Photos\b.jpg" };
+            var folder = new DiskFolder { Id = file.ParentId, FileName = "Photos", Level = 2 };
+            Assert.Equal(@"C:\Photos", folder.FullPath);
             Assert.Null(new DiskFolder { Id = int.MaxValue }.FullPath);
             Assert.Null(new DiskFolder { Id = file.ParentId, IsTypeFolder = true }.FullPath);
 
@@ -61,7 +61,7 @@ namespace DataRecoveryParser.Tests
             Assert.Equal(new[] { 1, 3, 9 }, folder.Children.Select(f => f.Id));
 
             var copy = folder.Copy();
-            Assert.Equal(new object[] { folder.Id, "job11", (ushort)2, @"C:\job11" }, new object[] { copy.Id, copy.FileName, copy.Level, copy.FullPath });
+            Assert.Equal(new object[] { folder.Id, "Photos", (ushort)2, @"C:\Photos" }, new object[] { copy.Id, copy.FileName, copy.Level, copy.FullPath });
             Assert.Null(copy.Children);
             Assert.Equal(0u, copy.ChildFileCount);
         }

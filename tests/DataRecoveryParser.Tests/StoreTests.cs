@@ -48,13 +48,13 @@ namespace DataRecoveryParser.Tests
         public void ParseBufferSync_StoresEveryFileWithItsPathsTypeAndKey()
         {
             var before = DataParseHelper.ScanTotalFileCount;
-            var source = Proto.File(@"C:\job2\a.JPG", 10);
+            var source = Proto.File(@"C:\store\a.JPG", 10);
             source.SourcePath = @"D:\origin\a.JPG";
-            Proto.FileList(source, Proto.File(@"C:\job2\dir.v2\noext", 10), Proto.File("C:/job2/c.unknownext", 10), Proto.File(@"C:\job2\d.docx", 10)).ParseBufferSync();
+            Proto.FileList(source, Proto.File(@"C:\store\dir.v2\noext", 10), Proto.File("C:/store/c.unknownext", 10), Proto.File(@"C:\store\d.docx", 10)).ParseBufferSync();
 
-            var files = Parsed("C:").Where(f => f.FullPath.Contains("job2")).ToList();
+            var files = Parsed("C:").Where(f => f.FullPath.Contains("store")).ToList();
             Assert.Equal(before + 4, DataParseHelper.ScanTotalFileCount);
-            Assert.Equal(new[] { @"C:\job2\a.JPG", @"C:\job2\dir.v2\noext", "C:/job2/c.unknownext", @"C:\job2\d.docx" }, files.Select(f => f.FullPath));
+            Assert.Equal(new[] { @"C:\store\a.JPG", @"C:\store\dir.v2\noext", "C:/store/c.unknownext", @"C:\store\d.docx" }, files.Select(f => f.FullPath));
             Assert.Equal(new[] { FolderType.BPhoto, FolderType.JNoExtension, FolderType.IOther, FolderType.Document }, files.Select(f => f.FolderType).ToArray());
             Assert.Equal(@"D:\origin\a.JPG", files[0].SourcePath);
             Assert.Null(files[1].SourcePath);
@@ -80,11 +80,11 @@ namespace DataRecoveryParser.Tests
         {
             var before = DataParseHelper.ScanTotalFileCount;
             ((byte[])null).ParseBufferAsync();
-            Proto.FileList(Proto.File("/job3/first.txt", 1), Proto.File("/job3/second.txt", 1)).ParseBufferAsync();
-            Proto.FileList(Proto.File("/job3/third.txt", 1)).ParseBufferAsync();
+            Proto.FileList(Proto.File("/queue/first.txt", 1), Proto.File("/queue/second.txt", 1)).ParseBufferAsync();
+            Proto.FileList(Proto.File("/queue/third.txt", 1)).ParseBufferAsync();
 
             await WaitUntil(() => DataParseHelper.ScanTotalFileCount == before + 3);
-            Assert.Equal(new[] { "first.txt", "second.txt", "third.txt" }, Parsed("/job3/").Select(f => f.FileName));
+            Assert.Equal(new[] { "first.txt", "second.txt", "third.txt" }, Parsed("/queue/").Select(f => f.FileName));
         }
 
         [Fact]
@@ -95,13 +95,13 @@ namespace DataRecoveryParser.Tests
             {
                 Common = new NASCommon { Status = 2, Progress = 100 },
                 Uuid = "nas",
-                File_list = new List<DiskFile> { Proto.File("/volume1/job6/a.mp4", 10), Proto.File("/volume1/job6/b.pdf", 20) }
+                File_list = new List<DiskFile> { Proto.File("/volume1/nas/a.mp4", 10), Proto.File("/volume1/nas/b.pdf", 20) }
             }).ParseNASFiles();
 
             Assert.Equal(2, status.Status);
             Assert.Equal(100, status.Progress);
             Assert.Equal(before + 2, DataParseHelper.ScanTotalFileCount);
-            Assert.Equal(new[] { FolderType.CVideo, FolderType.Document }, Parsed("/volume1/job6/").Select(f => f.FolderType).ToArray());
+            Assert.Equal(new[] { FolderType.CVideo, FolderType.Document }, Parsed("/volume1/nas/").Select(f => f.FolderType).ToArray());
             Assert.Equal(1, Proto.Bytes(new NASDiskDataWrapper { Common = new NASCommon { Status = 1 } }).ParseNASFiles().Status);
             Assert.Null(new byte[] { 0xFF }.ParseNASFiles());
             Assert.Equal(before + 2, DataParseHelper.ScanTotalFileCount);
@@ -115,7 +115,7 @@ namespace DataRecoveryParser.Tests
             var statuses = FilterConverter.GetFileStatusFilter();
             var dates = FilterConverter.GetDateTimeFilter();
             var tags = FilterConverter.GetFileTagsFilter();
-            Sample("/job7/").ParseBufferSync();
+            Sample("/counts/").ParseBufferSync();
 
             Assert.Equal(new[] { 4, 2, 0, 0, 0, 1, 1, 0, 0, 0, 0 }, Delta(FilterConverter.GetFileTypeFilter(), types));
             Assert.Equal(new[] { 4, 1, 1, 1, 0, 1 }, Delta(FilterConverter.GetFileSizeFilter(), sizes));
@@ -123,7 +123,7 @@ namespace DataRecoveryParser.Tests
             Assert.Equal(new[] { 4, 1, 0, 1, 2, 0 }, Delta(FilterConverter.GetDateTimeFilter(), dates));
             Assert.Equal(new[] { 4, 0, 2, 1, 1 }, Delta(FilterConverter.GetFileTagsFilter(), tags));
 
-            FilterConverter.UpdateSearchFileIds(Parsed("/job7/").Where(f => f.FileName != "c.mp3").Select(f => f.Id).ToList());
+            FilterConverter.UpdateSearchFileIds(Parsed("/counts/").Where(f => f.FileName != "c.mp3").Select(f => f.Id).ToList());
             try
             {
                 var photo = FilterConverter.GetFileTypeFilter()[1];
@@ -140,8 +140,8 @@ namespace DataRecoveryParser.Tests
             Assert.Equal(DataParseHelper.ScanTotalFileCount, FilterConverter.GetDateTimeFilter()[0].Count);
 
             // two drop-downs loading the search hits at once both count all of them
-            Proto.FileList(Enumerable.Range(0, 2000).Select(i => Proto.File("/job7/many/" + i + ".txt", 1)).ToArray()).ParseBufferSync();
-            var hits = Parsed("/job7/many/").Select(f => f.Id).ToList();
+            Proto.FileList(Enumerable.Range(0, 2000).Select(i => Proto.File("/counts/many/" + i + ".txt", 1)).ToArray()).ParseBufferSync();
+            var hits = Parsed("/counts/many/").Select(f => f.Id).ToList();
             try
             {
                 for (var round = 0; round < 20; round++)
@@ -161,8 +161,8 @@ namespace DataRecoveryParser.Tests
         [Fact]
         public void FilterChoice_GivesTheIdsOfTheMatchingFiles()
         {
-            Sample("/job8/").ParseBufferSync();
-            var ids = Parsed("/job8/").Select(f => f.Id).ToList();
+            Sample("/choice/").ParseBufferSync();
+            var ids = Parsed("/choice/").Select(f => f.Id).ToList();
             var condition = new FilterCondition();
             Assert.False(condition.HasFilter());
             condition.FileType = new List<FolderType> { FolderType.BPhoto, FolderType.EAudio }.GetFilterFileType();
@@ -185,7 +185,7 @@ namespace DataRecoveryParser.Tests
         [Fact]
         public async Task FilterDropDown_LoadsCountsWhenOpenedAndKeepsOrUndoesTheChoice()
         {
-            Sample("/job9/").ParseBufferSync();
+            Sample("/dropdown/").ParseBufferSync();
             var sizes = new CommonFilterCondition<FileSizeFilter>();
             sizes.IsDropDownOpen = true;
             await WaitUntil(() => sizes.IsEnabled);
@@ -217,7 +217,7 @@ namespace DataRecoveryParser.Tests
         [Fact]
         public async Task ChildFilterDropDown_ChecksParentsTriState()
         {
-            Proto.FileList(Proto.File("/job9child/a.jpg", 1), Proto.File("/job9child/b.png", 1)).ParseBufferSync();
+            Proto.FileList(Proto.File("/childdropdown/a.jpg", 1), Proto.File("/childdropdown/b.png", 1)).ParseBufferSync();
             var types = new ChildFilterCondition<FileTypeFilter>();
             types.IsDropDownOpen = true;
             await WaitUntil(() => types.IsEnabled);
